@@ -1,0 +1,19 @@
+using System;
+
+namespace LicenseManager
+{
+  internal class XMLFormatter
+  {
+    private XMLFormatter()
+    {
+    }
+
+    public static string FormatToXML(string input)
+    {
+      // Only '&' is escaped, so "R&D" becomes "R&amp;D" and every other character passes through
+      // unchanged.
+      string output = input.Replace("&", "&amp;");
+      return output;
+    }
+  }
+}
