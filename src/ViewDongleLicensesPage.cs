@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows.Forms;
 using LicenseManager.Properties;
@@ -91,7 +92,7 @@ namespace LicenseManager
     private void FillDongleControl(string currentDongle)
     {
       this.dongleCtrl_.Items.Clear();
-      List<string> dongles = dongleManager_.FillDongleCollection(true);
+      Collection<string> dongles = dongleManager_.FillDongleCollection(true);
       foreach (string dongle in dongles)
       {
         this.dongleCtrl_.Items.Add(dongle);
@@ -121,7 +122,7 @@ namespace LicenseManager
     private void FillLicenseControl()
     {
       this.licenseCtrl_.Items.Clear();
-      List<ListViewItem> licenses =
+      Collection<ListViewItem> licenses =
         dongleManager_.FillLicenseCollection(this.SelectedDongleIndex);
       foreach (ListViewItem dongleData in licenses)
       {
