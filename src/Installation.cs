@@ -208,6 +208,11 @@ namespace LicenseManager
                     throw new LicenseManagerException(Properties.Resources.BAD_INSTALLATION);
 		        }
 
+		        // The file name stored under valueName, joined to the folder as RetrieveDocFile does.
+		        string fileName = GetStrValue(valueName);
+		        if (string.IsNullOrEmpty(fileName) == false)
+		            return dir + "\\" + fileName;
+
 		        throw new LicenseManagerException(Properties.Resources.INVALID_VALUE);
 		    }
 		    catch (SystemException exception)
