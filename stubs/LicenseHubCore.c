@@ -131,7 +131,7 @@ static bool ReadLine(char *line)
     unsigned long serial = strtoul(value, &end, 10);
     char internalKeyNbr[64];
     int used = 0;
-    if (end == value || sscanf(end, " %63s %n", internalKeyNbr, &used) != 1 || end[used] == '\0')
+    if (end == value || (*end != ' ' && *end != '\t') || sscanf(end, " %63s %n", internalKeyNbr, &used) != 1 || end[used] == '\0')
       return false;
     Key key = { (uint32_t)serial, strdup(internalKeyNbr), NULL, NULL, 0 };
     /* The name carries the serial number, as the program expects. */
