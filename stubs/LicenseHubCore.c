@@ -81,16 +81,24 @@ static bool Holds(const Key *key, int feature)
   return false;
 }
 
-static int CopyOut(const char *text, char *output, uint32_t *capacity)
+/* Copies text into output when it fits; else writes the capacity needed back. */
+static bool Fits(const char *text, char *output, uint32_t *capacity)
 {
   uint32_t needed = (uint32_t)strlen(text) + 1;
   if (needed > *capacity)
   {
     *capacity = needed;
-    return Fail("The buffer is too small: %u characters are needed.", needed);
+    return false;
   }
   memcpy(output, text, needed);
-  return 0;
+  return true;
+}
+
+static int CopyOut(const char *text, char *output, uint32_t *capacity)
+{
+  if (Fits(text, output, capacity))
+    return 0;
+  return Fail("The buffer is too small: %u characters are needed.", *capacity);
 }
 
 static const Key *GetKey(uint32_t index)
@@ -255,12 +263,5 @@ int IsFeatureAvailableOnDongle(uint32_t index, const char *feature)
 
 bool GetLastErrorText(char *output, uint32_t *capacity)
 {
-  uint32_t needed = (uint32_t)strlen(lastError_s) + 1;
-  if (needed > *capacity)
-  {
-    *capacity = needed;
-    return false;
-  }
-  memcpy(output, lastError_s, needed);
-  return true;
+  return Fits(lastError_s, output, capacity);
 }
