@@ -98,6 +98,8 @@ namespace LicenseManager
             // reads directly, so this call must come first.
             if (! GetSupportedLanguages().Contains(CurrentLanguageCode))
                 InitLanguage(RetrieveBestMatchingLanguage());
+            else
+                InitLanguage(CurrentLanguageCode);
 		}
 
 		private static void InitLanguage(string language)

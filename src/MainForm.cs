@@ -278,6 +278,8 @@ namespace LicenseManager
             }
             catch (LicenseManagerException exc)
             {
+                // The process was not started: clearing it lets the next call start fresh.
+                docProcess_ = null;
                 ErrorMessage.Show(this, exc.Message);
             }
         }
@@ -367,12 +369,14 @@ namespace LicenseManager
         {
             LanguageSelectionForm dlg = new LanguageSelectionForm();
             dlg.ShowDialog(this);
+            dlg.Dispose();
         }
 
         private void OnAbout(object sender, EventArgs e)
         {
             AboutForm dlg = new AboutForm();
             dlg.ShowDialog(this);
+            dlg.Dispose();
         }
 
         #endregion

@@ -32,7 +32,7 @@ namespace LicenseManager
     static Regex charRegex_s = new Regex("^[A-Za-z0-9 &.-]*$");
     static string charRange_ = "[A-Z], [a-z], [0-9], [-&. ]";
 
-    static Regex phoneNbrRegex_s = new Regex("^[0-9 ()+-./]*$");
+    static Regex phoneNbrRegex_s = new Regex("^[0-9 ()+\\-./]*$");
     static string phoneNbrRange_ = "[0-9], [()+-/]";
 
     static string emailPattern = "^(([^<>()[\\]\\\\.,;:\\s@\\\"]+(\\.[^<>()[\\]\\\\.,;:\\s@\\\"]+)*)|(\\\".+\\\"))@((\\[[0-9]{1,3}\\.[0-9]{1,3}\\.[0-9]{1,3}\\.[0-9]{1,3}\\])|(([a-zA-Z\\-0-9]+\\.)+[a-zA-Z]{2,}))$";

@@ -42,7 +42,16 @@ namespace LicenseManager
     // Populate license list
     private void OnSelectDongle(object sender, EventArgs e)
     {
-      FillLicenseControl();
+      try
+      {
+        FillLicenseControl();
+      }
+      catch (LicenseManagerException lmException)
+      {
+        ErrorMessage.Show(
+          this,
+          ErrorMessage.Format("Unable to fill controls", lmException));
+      }
     }
 
     private void OnRefresh(object sender, EventArgs e)

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -103,6 +105,71 @@ namespace LicenseManager.Tests
       DongleManager manager = new DongleManager();
       Assert.Equal(longName + " (7)", manager.Dongles[0].Name);
       Assert.Equal(new[] { "Green " + longFeature }, Licenses(manager, 0));
+    }
+
+    /// <summary>
+    /// Lists two keys whose combined status can no longer be read, as when they were unplugged.
+    /// </summary>
+    private class UnpluggedFactory : IDongleFactory
+    {
+      public Collection<Dongle> BuildDongleList()
+      {
+        return new Collection<Dongle> { new Dongle(0) { Name = "Lab key (1)" }, new Dongle(1) { Name = "Spare key (2)" } };
+      }
+
+      public Dictionary<string, bool> BuildFeatureStatusList()
+      {
+        throw new LicenseManagerException("The keys were unplugged.");
+      }
+
+      public void ActivateDongle(uint index, string activationCode)
+      {
+      }
+
+      public bool IsDongleEmpty(uint index)
+      {
+        return true;
+      }
+    }
+
+    [Fact]
+    public void LicensesPage_ShowsAFailureToReadTheSelectedEntry()
+    {
+      IDongleFactory factory = DongleCoreFacade.DongleFactory;
+      DongleCoreFacade.DongleFactory = new UnpluggedFactory();
+      try
+      {
+        Sta.Run(() =>
+        {
+          using (Form host = new Form())
+          {
+            host.Controls.Add(new ViewDongleLicensesPage());
+            host.Show();
+            ComboBox dongles = (ComboBox)host.Controls.Find("dongleCtrl_", true).Single();
+            Assert.Equal(3, dongles.Items.Count);
+
+            // Closes the message box that the page opens.
+            string shown = null;
+            Timer closer = new Timer { Interval = 100 };
+            closer.Tick += (sender, e) =>
+            {
+              foreach (Form box in Application.OpenForms.Cast<Form>().Where(form => form != host).ToArray())
+              {
+                shown = box.Text;
+                box.Close();
+              }
+            };
+            closer.Start();
+            dongles.SelectedIndex = 2;
+            closer.Dispose();
+            Assert.Equal(Resources.SHORT_TITLE, shown);
+          }
+        });
+      }
+      finally
+      {
+        DongleCoreFacade.DongleFactory = factory;
+      }
     }
 
     [Fact]

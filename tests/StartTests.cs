@@ -110,5 +110,25 @@ namespace LicenseManager.Tests
         Installation.SetValue("Language", "");
       }
     }
+
+    [Fact]
+    public void SupportedSystemCulture_IsTheLanguageWhenNoneIsStored()
+    {
+      bool isDefault = false;
+      string applied = null;
+      Thread start = new Thread(() =>
+      {
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+        LanguageHandler.InitLanguage();
+        isDefault = LanguageHandler.IsDefault;
+        Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+        LanguageHandler.InitThreadLanguage();
+        applied = LanguageHandler.CurrentLanguageCode;
+      });
+      start.Start();
+      start.Join();
+      Assert.True(isDefault);
+      Assert.Equal("en-US", applied);
+    }
   }
 }
