@@ -265,9 +265,7 @@ namespace LicenseManager
                 catch (InvalidOperationException exc)
                 {
                     // This handler must stay before the SystemException one, since
-                    // InvalidOperationException derives from it. Clearing the field lets the next
-                    // call start fresh.
-                    docProcess_ = null;
+                    // InvalidOperationException derives from it.
                     throw new LicenseManagerException(Properties.Resources.DOC_PROCESS_EXCEPTION, exc);
                 }
                 catch (SystemException exc)
