@@ -94,16 +94,12 @@ namespace LicenseManager.Tests
       Installation.SetValue("Language", "ja-JP");
       try
       {
-        string applied = null;
-        Thread start = new Thread(() =>
+        Sta.Run(() =>
         {
           Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
           LanguageHandler.InitLanguage();
-          applied = LanguageHandler.CurrentLanguageCode;
+          Assert.Equal("ja-JP", LanguageHandler.CurrentLanguageCode);
         });
-        start.Start();
-        start.Join();
-        Assert.Equal("ja-JP", applied);
       }
       finally
       {
@@ -114,21 +110,15 @@ namespace LicenseManager.Tests
     [Fact]
     public void SupportedSystemCulture_IsTheLanguageWhenNoneIsStored()
     {
-      bool isDefault = false;
-      string applied = null;
-      Thread start = new Thread(() =>
+      Sta.Run(() =>
       {
         Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
         LanguageHandler.InitLanguage();
-        isDefault = LanguageHandler.IsDefault;
+        Assert.True(LanguageHandler.IsDefault);
         Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
         LanguageHandler.InitThreadLanguage();
-        applied = LanguageHandler.CurrentLanguageCode;
+        Assert.Equal("en-US", LanguageHandler.CurrentLanguageCode);
       });
-      start.Start();
-      start.Join();
-      Assert.True(isDefault);
-      Assert.Equal("en-US", applied);
     }
   }
 }
