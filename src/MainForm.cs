@@ -64,8 +64,7 @@ namespace LicenseManager
             if (LanguageHandler.IsDefault)
             {
                 // Set the font size to the default value instead of the one forced by the .Net rendering.
-                System.Drawing.Font tmp = new System.Drawing.Font(toolBar_.Font.FontFamily, 8.25f);
-                toolBar_.Font = tmp;
+                toolBar_.Font = new System.Drawing.Font(toolBar_.Font.FontFamily, 8.25f);
             }
         }
 

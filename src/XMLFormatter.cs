@@ -12,8 +12,7 @@ namespace LicenseManager
     {
       // Only '&' is escaped, so "R&D" becomes "R&amp;D" and every other character passes through
       // unchanged.
-      string output = input.Replace("&", "&amp;");
-      return output;
+      return input.Replace("&", "&amp;");
     }
   }
 }
