@@ -101,20 +101,20 @@ namespace LicenseManager
     /// <summary>
     /// Extract an activation code from the provided text.
     /// </summary>
-    /// <param name="code">The code.</param>
+    /// <param name="text">The text to search.</param>
     /// <exception cref="LicenseManagerException">Raised if no code or more than 1 code is found in the provided text</exception>
 
-    public void Extract(string code)
+    public void Extract(string text)
     {
       // CleanCode is cleared first, so a failed extraction leaves it empty and never holds a
       // previous code.
       cleanCode_ = "";
       // Look for the activation code in the text
-      if (!(scanRegex_s.IsMatch(code)))
+      if (!(scanRegex_s.IsMatch(text)))
       {
         throw new LicenseManagerException(Properties.Resources.NO_ACTIVATION_CODE_IN_TEXT);
       }
-      MatchCollection codes = scanRegex_s.Matches(code);
+      MatchCollection codes = scanRegex_s.Matches(text);
       if (codes.Count > 1)
       {
         throw new LicenseManagerException(Properties.Resources.MORE_THAN_ONE_ACT_CODE);

@@ -133,9 +133,9 @@ namespace LicenseManager
       this.licenseCtrl_.Items.Clear();
       Collection<ListViewItem> licenses =
         dongleManager_.FillLicenseCollection(this.SelectedDongleIndex);
-      foreach (ListViewItem dongleData in licenses)
+      foreach (ListViewItem license in licenses)
       {
-        this.licenseCtrl_.Items.Add(dongleData);
+        this.licenseCtrl_.Items.Add(license);
       }
     }
 
